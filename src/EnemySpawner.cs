@@ -1,14 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum SpawnSides
-{
-    North,
-    South,
-    East,
-    West
-}
-
 /// <summary>
 /// Spawns enemies at side spawn points under one of four modes; milestones drive it through
 /// startRandomSpawn and AlarmSpawn.
@@ -220,23 +212,22 @@ public class EnemySpawner : MonoBehaviour
     {
         for (int i = 0; i < numEnemies; i++)
         {
-            // These loops start at index 1, so the first point of each side is skipped.
-            for (int j = 1; j < NorthSpawnPoints.Length; j++)
+            for (int j = 0; j < NorthSpawnPoints.Length; j++)
             {
                 SpawnRandomEnemyInPoint(SpawnSides.North, j);
 
             }
-            for (int j = 1; j < EastSpawnPoints.Length; j++)
+            for (int j = 0; j < EastSpawnPoints.Length; j++)
             {
                 SpawnRandomEnemyInPoint(SpawnSides.East, j);
 
             }
-            for (int j = 1; j < SouthSpawnPoints.Length; j++)
+            for (int j = 0; j < SouthSpawnPoints.Length; j++)
             {
                 SpawnRandomEnemyInPoint(SpawnSides.South, j);
 
             }
-            for (int j = 1; j < WestSpawnPoints.Length; j++)
+            for (int j = 0; j < WestSpawnPoints.Length; j++)
             {
                 SpawnRandomEnemyInPoint(SpawnSides.West, j);
 

@@ -14,7 +14,7 @@ public class Killable : MonoBehaviour
     public float minForce;
     public float maxForce;
 
-    public EnemyMamager mamager;
+    public EnemyManager mamager;
 	private void OnCollisionEnter2D(Collision2D collision)
 	{
         foreach (string tag in killedBy)
@@ -25,9 +25,9 @@ public class Killable : MonoBehaviour
                 {
                     if (explosion != null)
                     {
-                        if (ExplotionManager2.Instance())
+                        if (ExplotionManager.Instance())
                         {
-                            ExplotionManager2.Instance().explotion2();
+                            ExplotionManager.Instance().explotion2();
                         }
 
                         GameObject explObj = Instantiate(explosion);

@@ -116,8 +116,8 @@ public class LandRangedEnemy : MonoBehaviour
         auxBullet = Instantiate(bullet);
         auxBullet.GetComponent<Rigidbody2D>().AddForce(((Vector2)auxBullet.transform.right) * shootForce);
 
-        // Uses <=, so a burst fires burstCount + 1 shots; burstCount 3 gives 4.
-        if (shootCount <= burstCount)
+        // A burst fires burstCount shots.
+        if (shootCount < burstCount)
         {
             Invoke("fire", burstSpeed);
         }

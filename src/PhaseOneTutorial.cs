@@ -62,11 +62,10 @@ public class PhaseOneTutorial : MonoBehaviour
 
             case TutorialState.DELIVER:
 
-                // invokingChange is never set here, so NextState is queued on every frame until it
-                // runs, and it may advance more than once.
                 if (!invokingChange && deliverZone.hasDelivered())
                 {
                     Invoke("NextState", 0.5f);
+                    invokingChange = true;
                 }
                 break;
 

@@ -145,7 +145,7 @@ public class Player : MonoBehaviour
         if (auxLaser > laserTime && laserPhase == 1)
         {
             laserPhase = 0;
-            auxDrone = 0;
+            auxLaser = 0;
             gun.setLaserAct(false);
         }
 

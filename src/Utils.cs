@@ -37,3 +37,12 @@ public enum CardinalPoints
     West,
     NorthWest
 }
+
+/// <summary>
+/// Build indices of the screens that MySceneManager loads at the end of a level.
+/// </summary>
+public enum Scenes
+{
+    FailScreen = 5,
+    VictoryScreen = 6
+}
