@@ -4,7 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -61,20 +61,17 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (GameObject go in Engine.scene.ToArray())
-            {
-                if (go.activeInHierarchy)
-                {
-                    foreach (Component c in go.components)
-                    {
-                        if (c is T found && !c.destroyed)
-                        {
-                            return found;
-                        }
-                    }
-                }
-            }
-            return null;
+            T[] found = FindObjectsOfType<T>();
+            return found.Length > 0 ? found[0] : null;
+        }
+
+        /// <summary>
+        /// The components of active objects in the scene, subclasses too.
+        /// </summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Engine.scene.Where(go => go.activeInHierarchy)
+                .SelectMany(go => go.components.OfType<T>()).Where(c => !c.destroyed).ToArray();
         }
 
         public static void DontDestroyOnLoad(Object target)
