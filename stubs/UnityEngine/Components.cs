@@ -156,7 +156,13 @@ namespace UnityEngine.UI
 
     public class Image : MonoBehaviour
     {
-        public float fillAmount = 1;
+        private float fill = 1;
+
+        public float fillAmount
+        {
+            get => fill;
+            set => fill = Mathf.Clamp01(value);
+        }
     }
 }
 
