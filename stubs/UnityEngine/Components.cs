@@ -156,7 +156,16 @@ namespace UnityEngine.UI
 
     public class Image : MonoBehaviour
     {
-        public float fillAmount = 1;
+        private float fill = 1;
+
+        /// <summary>
+        /// Kept between 0 and 1, as Unity's Image keeps it.
+        /// </summary>
+        public float fillAmount
+        {
+            get => fill;
+            set => fill = Mathf.Clamp01(value);
+        }
     }
 }
 
