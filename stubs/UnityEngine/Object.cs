@@ -47,8 +47,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T copy = Engine.Clone(original, position, rotation);
-            return copy;
+            return Engine.Clone(original, position, rotation);
         }
 
         public static void Destroy(Object obj)
@@ -360,8 +359,6 @@ namespace UnityEngine
             get => Turn(Vector3.right, eulerAngles.z);
             set => eulerAngles = new Vector3(0, 0, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg);
         }
-
-        public Vector3 up => Turn(Vector3.up, eulerAngles.z);
 
         public void Rotate(Vector3 eulers)
         {
