@@ -299,7 +299,7 @@ namespace UnityEngine
         public Vector3 localEulerAngles;
         public Vector3 localScale = Vector3.one;
         private Transform parentTransform;
-        private readonly List<Transform> children = new List<Transform>();
+        internal readonly List<Transform> children = new List<Transform>();
 
         public Transform parent
         {
@@ -329,8 +329,6 @@ namespace UnityEngine
         {
             return children.Find(c => c.gameObject.name == childName);
         }
-
-        internal List<Transform> Children => children;
 
         public Vector3 position
         {
