@@ -46,14 +46,14 @@ public class MachineGun : MonoBehaviour
         // Input inside ±joystickRange is a dead zone.
         if (actSpeed > joystickRange)
         {
-            if (transform.eulerAngles.z < zMaxRange || transform.eulerAngles.z>zMinRange*0.9f)
+            if (transform.eulerAngles.z < zMaxRange || transform.eulerAngles.z > (360 + zMinRange) * 0.9f)
             {
                 transform.Rotate(Vector3.forward * Time.deltaTime * actSpeed * apuntadoSpeed);
             }
         }
         if (actSpeed < -joystickRange)
         {
-            if (transform.eulerAngles.z > zMinRange || transform.eulerAngles.z < zMaxRange*1.1f)
+            if (transform.eulerAngles.z > 360 + zMinRange || transform.eulerAngles.z < zMaxRange*1.1f)
             {
                 transform.Rotate(Vector3.forward * Time.deltaTime * actSpeed * apuntadoSpeed);
             }
@@ -111,7 +111,10 @@ public class MachineGun : MonoBehaviour
             if (Input.GetAxis("Fire1") == 1)
             {
                 GetComponent<AudioSource>().pitch = 1.5f;
-                GetComponent<AudioSource>().Play();
+                if (!GetComponent<AudioSource>().isPlaying)
+                {
+                    GetComponent<AudioSource>().Play();
+                }
                 anim.Play("Shoot");
 
                 

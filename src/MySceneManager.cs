@@ -176,14 +176,14 @@ public class MySceneManager : MonoBehaviour
     public void ReceiveHit(GameObject target, int damage)
     {
         // Hits on the player cost carried scrap; any other target loses delivered scrap, and
-        // milestones are rechecked there.
+        // milestones are rechecked there. A hit takes no more than is held.
         if (target.GetComponent<PlayerMovement>())
         {
-            this.GatherResources(-damage);
+            this.GatherResources(-Mathf.Min(damage, gatheredResources));
         }
         else
         {
-            this.AddResources(-damage);
+            this.AddResources(-Mathf.Min(damage, deliveredResources));
         }
     }
 

@@ -36,9 +36,7 @@ public class Pickable : MonoBehaviour
             Vector2 difVec = playerPos - (Vector2)transform.position;
             Vector2 moveVec = difVec.normalized;
 
-            // Translate moves in local space, so this follows the player only while the object is
-            // unrotated.
-            transform.Translate(moveVec * attractVel * Time.deltaTime);
+            transform.Translate(moveVec * attractVel * Time.deltaTime, Space.World);
 
 
         }

@@ -97,7 +97,7 @@ public class Player : MonoBehaviour
         life-=lif;
         // Fill is life/maxLife; 40 of 100 gives 0.4.
         lifeBar.GetComponent<Image>().fillAmount = (float)life / (float)maxLife;
-        if (life <= 0)
+        if (life <= 0 && explosionCount == 0)
         {
             explode();
         }

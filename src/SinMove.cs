@@ -15,7 +15,7 @@ public class SinMove : MonoBehaviour
     void Update()
     {
         timer += Time.deltaTime;
-        // Translates by cosine each frame, so the offset accumulates and depends on frame rate.
-        transform.Translate(0, Mathf.Cos(timer * speed) * intensity, 0);
+        // Steps by the sine's derivative, so the height is intensity * sin(timer * speed).
+        transform.Translate(0, Mathf.Cos(timer * speed) * intensity * speed * Time.deltaTime, 0);
     }
 }

@@ -34,7 +34,7 @@ public class TutorialPickable : MonoBehaviour
         {
             Vector2 dir = (playerPos - (Vector2)transform.position).normalized;
             // Moves attractVel units per second, e.g. 0.4 covers 2 units in 5 seconds.
-            transform.Translate(dir * attractVel * Time.deltaTime);
+            transform.Translate(dir * attractVel * Time.deltaTime, Space.World);
         }
 
 

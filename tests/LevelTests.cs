@@ -142,6 +142,12 @@ public class LevelTests : Host
         Assert.Equal("5", Delivered);
         Run(2);
         Assert.Equal("3", Delivered);
+        // A hit takes no more than is held, carried or delivered.
+        manager.GatherResources(1);
+        manager.ReceiveHit(robot, 2);
+        manager.ReceiveHit(manager.gameObject, 4);
+        manager.DeliverResources();
+        Assert.Equal("0", Delivered);
     }
 
     [Theory]

@@ -286,7 +286,7 @@ public class PhaseOneTests : Host
         {
             Add<Animator>(w = Walker(0, 2, 0, 0, 0));
             orbiter = Add<OrbitateBetweenObjects>(Obj("Orbiter"), o => { o.anchor = Obj("Anchor", 0, -2).transform; o.target = w.transform; o.dist = 1; }).gameObject;
-            bob = Add<SinMove>(Obj("Bob"), s => { s.intensity = 0.1f; s.speed = 3.1416f; }).gameObject;
+            bob = Add<SinMove>(Obj("Bob"), s => { s.intensity = 1; s.speed = 3.1416f; }).gameObject;
         });
         for (int i = 0; i < 3; i++)
         {
@@ -294,7 +294,7 @@ public class PhaseOneTests : Host
             Run(i == 0 ? 0.5f : 1);
             float sign = i == 1 ? -1 : 1;
             Assert.Equal(2 * sign, w.GetComponent<Animator>().GetFloat("Horizontal"));
-            Assert.True(bob.transform.position.y * sign > 1);
+            Assert.InRange(bob.transform.position.y * sign, 0.9f, 1.1f);
             Vector2 a = new Vector2(0, -2), t = w.transform.position;
             Assert.Equal((t - a).normalized + a, (Vector2)orbiter.transform.position);
         }

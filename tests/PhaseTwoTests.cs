@@ -126,6 +126,13 @@ public class PhaseTwoTests : Host
         Input.SetAxis("Fire1", 0);
         Run(0.02f);
         Assert.False(gun.laserPart.emission.enabled || beam.GetComponent<BoxCollider2D>().enabled);
+        // The tilt stops at zMaxRange (80) going up and at zMinRange (-240, that is 120) going down.
+        Input.SetAxis("Vertical", 1);
+        Run(2);
+        Assert.InRange(gun.transform.eulerAngles.z, 80, 81);
+        Input.SetAxis("Vertical", -1);
+        Run(7);
+        Assert.InRange(gun.transform.eulerAngles.z, 119, 120);
     }
 
     [Fact]
@@ -195,7 +202,7 @@ public class PhaseTwoTests : Host
         Scene(0);
         Run(0.02f);
         player.GetComponent<Phase2Manager>().addScore(10);
-        foreach (int damage in new[] { 40, 60 })
+        foreach (int damage in new[] { 40, 60, 60 })
         {
             var shot = Obj("Shot");
             shot.tag = "Enemy";
@@ -206,6 +213,8 @@ public class PhaseTwoTests : Host
             Assert.Equal(player.hurt, player.GetComponent<AudioSource>().played);
             Assert.Equal(0.6f * (60 - damage) / 20, player.lifeBar.GetComponent<Image>().fillAmount, 3);
         }
+        // The hit after death starts no second chain of explosions.
+        Assert.Single(Copies("Explosion"));
         Run(20);
         Assert.Equal(20, Copies("Explosion").Length);
         Assert.Equal((2, 60), (gm.lap, gm.score));

@@ -76,10 +76,12 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
+        public float length;
     }
 
     /// <summary>
-    /// Remembers the clip that it last played and how many times it played.
+    /// Remembers the clip that it last played and how many times it played; it plays for the
+    /// clip's length.
     /// </summary>
     public class AudioSource : Behaviour
     {
@@ -87,11 +89,15 @@ namespace UnityEngine
         public float pitch = 1;
         public AudioClip played;
         public int plays;
+        private float playedAt;
+
+        public bool isPlaying => played && Time.time < playedAt + played.length;
 
         public void Play()
         {
             played = clip;
             plays++;
+            playedAt = Time.time;
         }
     }
 

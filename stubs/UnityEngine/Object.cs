@@ -363,9 +363,9 @@ namespace UnityEngine
             localEulerAngles += eulers;
         }
 
-        public void Translate(Vector3 translation)
+        public void Translate(Vector3 translation, Space relativeTo = Space.Self)
         {
-            position += Turn(translation, eulerAngles.z);
+            position += relativeTo == Space.World ? translation : Turn(translation, eulerAngles.z);
         }
 
         public void Translate(float x, float y, float z)
@@ -384,6 +384,12 @@ namespace UnityEngine
             degrees %= 360;
             return degrees < 0 ? degrees + 360 : degrees;
         }
+    }
+
+    public enum Space
+    {
+        World,
+        Self
     }
 
     [AttributeUsage(AttributeTargets.Field)]
