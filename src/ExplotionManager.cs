@@ -7,7 +7,7 @@ public class ExplotionManager : MonoBehaviour
 {
     public AudioClip explotion1Clip;
     public AudioClip explotion2Clip;
-    public AudioClip piccClip;
+    public AudioClip pickupClip;
 
     public static ExplotionManager Instance()
     {
@@ -24,9 +24,9 @@ public class ExplotionManager : MonoBehaviour
         play(explotion2Clip);
     }
 
-    public void picc()
+    public void pickup()
     {
-        play(piccClip);
+        play(pickupClip);
     }
 
     private void play(AudioClip clip)

@@ -27,7 +27,7 @@ public class Pickable : MonoBehaviour
         // Pickup is checked before attraction, so pickUpDist should be smaller than attractDist.
         if (distance <= pickUpDist)
         {
-            ExplotionManager.Instance().picc();
+            ExplotionManager.Instance().pickup();
             MySceneManager.sceneManager.GatherResources(value);
             Destroy(gameObject);
         }

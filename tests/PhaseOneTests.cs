@@ -53,7 +53,7 @@ public class PhaseOneTests : Host
         Add<CircleCollider2D>(Obj("Wall", 5)).tag = "Wall";
         var s = Obj("Sounds");
         Add<AudioSource>(s);
-        sounds = Add<ExplotionManager>(s, m => { m.explotion2Clip = new AudioClip(); m.piccClip = new AudioClip(); });
+        sounds = Add<ExplotionManager>(s, m => { m.explotion2Clip = new AudioClip(); m.pickupClip = new AudioClip(); });
         manager = Add<EnemyManager>(Obj("EnemyManager"), m => m.warnings = new[] { Obj("NorthWarning") });
         var enemy = Engine.MarkPrefab(Obj("EnemyPrefab"));
         enemy.tag = "Enemy";
@@ -212,7 +212,7 @@ public class PhaseOneTests : Host
         Run(0.5f);
         Assert.False(near);
         Assert.Equal(3, MySceneManager.sceneManager.gatheredResources);
-        Assert.Same(sounds.piccClip, sounds.GetComponent<AudioSource>().played);
+        Assert.Same(sounds.pickupClip, sounds.GetComponent<AudioSource>().played);
         Assert.Equal(-3, far.transform.position.x);
     }
 
