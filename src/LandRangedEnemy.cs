@@ -69,7 +69,7 @@ public class LandRangedEnemy : MonoBehaviour
         target = GameObject.FindWithTag("Player");
         spawnPos = transform.position;
         spawnPos.x += dir * movementMaxOffset;
-        destinyX = (spawnPos.x);
+        destinyX = spawnPos.x;
         // Integer Random.Range excludes the max, so the phase offset is 0, 1 or 2.
         sinOffset = Random.Range(0, 3);
     }
@@ -114,7 +114,7 @@ public class LandRangedEnemy : MonoBehaviour
         bullet.transform.position = shootPos.transform.position;
         bullet.transform.rotation = shootPos.transform.rotation;
         auxBullet = Instantiate(bullet);
-        auxBullet.GetComponent<Rigidbody2D>().AddForce(((Vector2)auxBullet.transform.right) * shootForce);
+        auxBullet.GetComponent<Rigidbody2D>().AddForce(auxBullet.transform.right * shootForce);
 
         // A burst fires burstCount shots.
         if (shootCount < burstCount)
@@ -126,7 +126,7 @@ public class LandRangedEnemy : MonoBehaviour
             firing = false;
             // The next stop is measured from the previous stop, not from the current position.
             spawnPos.x += dir * advanceDistance;
-            destinyX = (spawnPos.x);
+            destinyX = spawnPos.x;
             shootCount = 0;
         }
         

@@ -68,7 +68,7 @@ public class Missiles : MonoBehaviour
             auxMis = Instantiate(missil);
             // Force grows per missile: i=0 gives (100,100)*force and i=4 gives (260,260)*force, in
             // world axes.
-            auxMis.GetComponent<Rigidbody2D>().AddForce(((Vector2)(new Vector3((60+40*(i+1)), (60 + 40 * (i + 1)), 0) * force)));
+            auxMis.GetComponent<Rigidbody2D>().AddForce(new Vector3(60 + 40 * (i + 1), 60 + 40 * (i + 1), 0) * force);
             yield return new WaitForSeconds(missilCd);
         }
     }

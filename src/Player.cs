@@ -96,7 +96,7 @@ public class Player : MonoBehaviour
         GetComponent<AudioSource>().Play();
         life-=lif;
         // Fill is life/maxLife; 40 of 100 gives 0.4.
-        lifeBar.GetComponent<Image>().fillAmount = (float)life / (float)maxLife;
+        lifeBar.GetComponent<Image>().fillAmount = (float)life / maxLife;
         if (life <= 0 && explosionCount == 0)
         {
             explode();

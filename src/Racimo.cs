@@ -55,7 +55,7 @@ public class Racimo : MonoBehaviour
         if(collision.transform.tag == "Enemy")
         {
             // SendMessage by default logs an error if the enemy has no Damage receiver.
-            collision.gameObject.SendMessage("Damage", (int)GetComponent<Damage>().damage);
+            collision.gameObject.SendMessage("Damage", GetComponent<Damage>().damage);
             // The explosion prefab is optional; the hit and the self-destroy happen either way.
             if(explosion != null)
             {
