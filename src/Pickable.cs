@@ -33,8 +33,7 @@ public class Pickable : MonoBehaviour
         }
         else if (distance <= attractDist)
         {
-            Vector2 difVec = playerPos - (Vector2)transform.position;
-            Vector2 moveVec = difVec.normalized;
+            Vector2 moveVec = (playerPos - (Vector2)transform.position).normalized;
 
             transform.Translate(moveVec * attractVel * Time.deltaTime, Space.World);
 

@@ -63,8 +63,7 @@ public class SpawnProps : MonoBehaviour
         int n = Random.Range(0, 3);
         props[n].transform.position = transform.position;
         Instantiate(props[n]);
-        var t = Random.Range(minCoolDown, maxCoolDown);
         // Each building waits a new random delay between minCoolDown and maxCoolDown.
-        Invoke("spawnBuildings", t);
+        Invoke("spawnBuildings", Random.Range(minCoolDown, maxCoolDown));
     }
 }
