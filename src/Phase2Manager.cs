@@ -19,12 +19,12 @@ public class Phase2Manager : MonoBehaviour
         
     }
 
-    public void addScore(int scor)
+    public void addScore(int points)
     {
         // Points are multiplied by the lap; 20 points on lap 3 adds 60 and shows "20 x 3".
-        score += scor * GameManager.Instance.lap;
+        score += points * GameManager.Instance.lap;
         scoreText.GetComponent<Text>().text = score.ToString();
-        subScoreText.GetComponent<Text>().text = scor.ToString() + " x " + GameManager.Instance.lap.ToString();
+        subScoreText.GetComponent<Text>().text = points.ToString() + " x " + GameManager.Instance.lap.ToString();
     }
     public void setScore(int value)
     {

@@ -90,11 +90,11 @@ public class Player : MonoBehaviour
         }
     }
 
-    public void damage(int lif)
+    public void damage(int dam)
     {
         GetComponent<AudioSource>().clip = hurt;
         GetComponent<AudioSource>().Play();
-        life-=lif;
+        life-=dam;
         // Fill is life/maxLife; 40 of 100 gives 0.4.
         lifeBar.GetComponent<Image>().fillAmount = (float)life / maxLife;
         if (life <= 0 && explosionCount == 0)
